@@ -75,7 +75,7 @@ namespace GaiaDrawingEnginee.Attachment
         /// </summary>
         internal void UpdateSpecification(Specification3 specification,Vector3 newPosition){
             if (IsDeleted)
-                throw new ExecutionEngineException("RoomFloorMark has been deleted.");
+                throw new ExecutionEngineException("Beam has been deleted.");
 
             Specification = specification;
 
@@ -84,14 +84,14 @@ namespace GaiaDrawingEnginee.Attachment
 
         internal void Move (Vector3 newPosition){
             if (IsDeleted)
-                throw new ExecutionEngineException("RoomFloorMark has been deleted.");
+                throw new ExecutionEngineException("Beam has been deleted.");
 
             Position = newPosition;
         }
 
         internal void Delete(){
             if (IsDeleted)
-                throw new ExecutionEngineException("RoomFloorMark has been deleted.");
+                throw new ExecutionEngineException("Beam has been deleted.");
 
             DataContext.DeleteAttachment(this);
         }

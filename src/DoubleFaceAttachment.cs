@@ -374,11 +374,12 @@ namespace GaiaDrawingEnginee.Attachment
         }
 
         /// <summary>
-        /// Every branch leaves the result false, so this always returns false.
+        /// False for an entrance and for an attachment held by both a face and a back wall; any
+        /// other can be dragged to another wall.
         /// </summary>
         public bool canDragToOtherWall()
         {
-            bool _bool = false;
+            bool _bool = true;
             if (IsEntrance)
             {
                 _bool = false;

@@ -1,0 +1,14 @@
+namespace GaiaDrawingEnginee.Attachment
+{
+    public enum AttachmentType
+    {
+        Door,
+        Window,
+        Pass,
+        BayWindow,
+        FrenchWindow,
+        LBayWindow,
+        Beam,
+        RoomFloorMark,
+    }
+}

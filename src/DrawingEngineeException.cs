@@ -1,0 +1,9 @@
+using System;
+
+namespace GaiaDrawingEnginee
+{
+    public class DrawingEngineeException : Exception
+    {
+        public DrawingEngineeException(string message) : base(message) { }
+    }
+}

@@ -1,0 +1,7 @@
+namespace GaiaDrawingEnginee
+{
+    public class GaiaWall
+    {
+        public string GUID { get; set; }
+    }
+}
