@@ -205,15 +205,15 @@ namespace GaiaDrawingEnginee.Attachment
         }
 
         /// <summary>
-        /// Only one face wall at a time: DeleteToFaceWall must clear the GUID first. The GUID is
-        /// set before the offset check, so a negative offset throws but leaves the wall attached.
+        /// Only one face wall at a time: DeleteToFaceWall must clear the GUID first. The offset is
+        /// checked before the GUID is set, so a negative offset throws and leaves no wall attached.
         /// </summary>
         internal void AttachToFaceWall(GaiaWall wall, int offsetOfWallStartingPoint) {
             if (!string.IsNullOrEmpty(AttachedWallFaceGUID))
                 throw new DrawingEngineeException("已经附加到正面的增上了.");
 
-            AttachedWallFaceGUID = wall.GUID;
             UpdateOffsetOfFaceWallStartingPoint(offsetOfWallStartingPoint);
+            AttachedWallFaceGUID = wall.GUID;
         }
         /// <summary>
         /// Same rules as the face side, for the back wall.
@@ -222,8 +222,8 @@ namespace GaiaDrawingEnginee.Attachment
             if (!string.IsNullOrEmpty(AttachedWallBackGUID))
                 throw new DrawingEngineeException("已经附加到反面的增上了.");
 
-            AttachedWallBackGUID = wall.GUID;
             UpdateOffsetOfBackWallStartingPoint(offsetOfWallStartingPoint);
+            AttachedWallBackGUID = wall.GUID;
         }
         // 不需要主动处理反面， GaiaXmlController 直接 设置
         internal void DeleteToFaceWall()
@@ -270,7 +270,7 @@ namespace GaiaDrawingEnginee.Attachment
         /// <param name="offsetOffaseWallStartingPoint">在FaceWallLine 上标记开始位置 Facewall</param>
         internal void UpdateOffsetOfFaceWallStartingPoint(int offsetOffaseWallStartingPoint){
 			if (offsetOffaseWallStartingPoint < 0)
-                throw new ExecutionEngineException("Invalid OffsetOfFaceWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
+                throw new DrawingEngineeException("Invalid OffsetOfFaceWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
 
             OffsetOfFaceWallLineStartingPoint = offsetOffaseWallStartingPoint;
         }
@@ -278,7 +278,7 @@ namespace GaiaDrawingEnginee.Attachment
         internal void UpdateOffsetOfBackWallStartingPoint(int offsetOffaseWallStartingPoint)
         {
             if (offsetOffaseWallStartingPoint < 0)
-                throw new ExecutionEngineException("Invalid OffsetOfBackWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
+                throw new DrawingEngineeException("Invalid OffsetOfBackWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
 
             OffsetOfBackWallLineStartingPoint = offsetOffaseWallStartingPoint;
         }

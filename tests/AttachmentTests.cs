@@ -151,9 +151,18 @@ public class AttachmentTests
 
         Assert.Throws<DrawingEngineeException>(() => window.AttachToFaceWall(_otherWall, 0));
         Assert.Throws<DrawingEngineeException>(() => window.AttachToBackWall(_otherWall, 0));
-        Assert.Throws<ExecutionEngineException>(() => window.UpdateOffsetOfFaceWallStartingPoint(-1));
-        Assert.Throws<ExecutionEngineException>(() => window.UpdateOffsetOfBackWallStartingPoint(-1));
+        Assert.Throws<DrawingEngineeException>(() => window.UpdateOffsetOfFaceWallStartingPoint(-1));
+        Assert.Throws<DrawingEngineeException>(() => window.UpdateOffsetOfBackWallStartingPoint(-1));
         Assert.Equal((10, 20), (window.OffsetOfFaceWallLineStartingPoint, window.OffsetOfBackWallLineStartingPoint));
+
+        // A refused offset leaves no wall attached, so a later attach goes through.
+        var pass = DoubleFaceAttachment.CreateAttachment(_context, AttachmentType.Pass, Size(90, 24, 210), 0, false, false, false, null);
+        Assert.Throws<DrawingEngineeException>(() => pass.AttachToFaceWall(_wall, -1));
+        Assert.Throws<DrawingEngineeException>(() => pass.AttachToBackWall(_otherWall, -1));
+        Assert.Null(pass.faceWall);
+        pass.AttachToFaceWall(_wall, 5);
+        pass.AttachToBackWall(_otherWall, 6);
+        Assert.Same(_otherWall, pass.backWall);
     }
 
     [Fact]
