@@ -51,7 +51,7 @@ Try("Door attached to a second face wall", () => door.AttachToFaceWall(outer, 0)
 Try("Beam made as a door", () => DoubleFaceAttachment.CreateAttachment(context, AttachmentType.Beam, Size(1, 1, 1), 0, false, false, false, null));
 var window = DoubleFaceAttachment.CreateAttachment(context, AttachmentType.Window, Size(120, 24, 150), 90, false, false, false, Size(1000, 200, 1400));
 window.AttachToFaceWall(outer, 300);
-window.UpdUpdateSpecificationAndHeightFromGroundate(Size(150, 24, 150), 80, true, Size(1500, 240, 1500));
+window.UpdateSpecificationAndHeightFromGround(Size(150, 24, 150), 80, true, Size(1500, 240, 1500));
 window.UpdateOffsetOfFaceWallStartingPoint(350);
 window.UpdateMirror(true, false);
 Console.WriteLine($"Window {Show(window.Specification)} at {window.HeightFromGround} from the ground, offset {window.OffsetOfFaceWallLineStartingPoint}, mirrorX {window.mirrorX}, set by user {window.isSetted}, can drag: {window.canDragToOtherWall()}");
@@ -67,7 +67,7 @@ Console.WriteLine($"Window deleted: {window.IsDeleted}; attachments left: {conte
 
 // 5. L-shaped bay window
 var lWindow = DoubleFaceAttachment.CreateAttachmentLWin(context, Size(90, 24, 150), Size(60, 24, 150), 50);
-lWindow.UpdUpdateLWinSpecificationAndHeightFromGroundate(Size(100, 24, 160), 40, Size(1000, 240, 1600), Size(70, 24, 160), Size(700, 240, 1600));
+lWindow.UpdateLWinSpecificationAndHeightFromGround(Size(100, 24, 160), 40, Size(1000, 240, 1600), Size(70, 24, 160), Size(700, 240, 1600));
 Console.WriteLine($"L bay window: A {Show(lWindow.Specification)}, B {Show(lWindow.LWinBSpecification)}, C {Show(lWindow.LWinCSpecification3)}");
 
 // 6. Save and load

@@ -244,7 +244,7 @@ namespace GaiaDrawingEnginee.Attachment
         /// isSetted only moves from false to true here; a call that is not a user setting leaves it
         /// unchanged, never cleared.
         /// </summary>
-        internal void UpdUpdateSpecificationAndHeightFromGroundate(Specification3 specification, int? heightFromGround, bool isUserSetting, Specification3 displaySpecification)
+        internal void UpdateSpecificationAndHeightFromGround(Specification3 specification, int? heightFromGround, bool isUserSetting, Specification3 displaySpecification)
         {
             Specification = specification;
             HeightFromGround = heightFromGround;
@@ -258,7 +258,7 @@ namespace GaiaDrawingEnginee.Attachment
         /// <summary>
         /// Always marks the window as set by the user, unlike the single-window update.
         /// </summary>
-        internal void UpdUpdateLWinSpecificationAndHeightFromGroundate(Specification3 Aspecification, int? heightFromGround, Specification3 AdisplaySpecification, Specification3 Bspecification, Specification3 BdisplaySpecification)
+        internal void UpdateLWinSpecificationAndHeightFromGround(Specification3 Aspecification, int? heightFromGround, Specification3 AdisplaySpecification, Specification3 Bspecification, Specification3 BdisplaySpecification)
         {
             Specification = Aspecification;
             HeightFromGround = heightFromGround;

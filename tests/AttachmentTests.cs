@@ -111,7 +111,7 @@ public class AttachmentTests
         Assert.Same(_otherWall, door.backWall);
         Assert.Equal(250, door.OffsetOfBackWallLineStartingPoint);
 
-        door.UpdUpdateSpecificationAndHeightFromGroundate(Size(100, 24, 220), 10, true, Size(1, 2, 3));
+        door.UpdateSpecificationAndHeightFromGround(Size(100, 24, 220), 10, true, Size(1, 2, 3));
         door.UpdateOffsetOfFaceWallStartingPoint(150);
         door.UpdateMirror(true, true);
         Assert.Equal((100, 10, 3, 150, true, true), (door.Specification.Width, door.HeightFromGround, door.displaySpecification.Height, door.OffsetOfFaceWallLineStartingPoint, door.mirrorZ, door.isSetted));
@@ -186,7 +186,7 @@ public class AttachmentTests
         Assert.Equal(AttachmentType.LBayWindow, window.Type);
         Assert.Equal(600, window.LWinBDisplaySpecification.Width);
 
-        window.UpdUpdateLWinSpecificationAndHeightFromGroundate(Size(100, 24, 160), 40, Size(1, 1, 1), Size(70, 24, 160), Size(2, 2, 2));
+        window.UpdateLWinSpecificationAndHeightFromGround(Size(100, 24, 160), 40, Size(1, 1, 1), Size(70, 24, 160), Size(2, 2, 2));
         var c = window.LWinCSpecification3;
         Assert.Equal((100, 70, 160), (c.Width, c.Length, c.Height));
         Assert.True(window.isSetted);
@@ -223,7 +223,7 @@ public class AttachmentTests
         Assert.Same(_otherWall, doorLoaded.backWall);
 
         var lWindow = DoubleFaceAttachment.CreateAttachmentLWin(_context, Size(90, 24, 150), Size(60, 24, 150), 50);
-        lWindow.UpdUpdateSpecificationAndHeightFromGroundate(Size(90, 24, 150), null, true, Size(900, 240, 1500));
+        lWindow.UpdateSpecificationAndHeightFromGround(Size(90, 24, 150), null, true, Size(900, 240, 1500));
         var lWindowLoaded = new DoubleFaceAttachment();
         lWindowLoaded.SetValuesFromSelfElement(Save(lWindow.WriteToXML), _context);
         Assert.Equal((AttachmentType.LBayWindow, (int?)null, true, 60, 600), (lWindowLoaded.Type, lWindowLoaded.HeightFromGround, lWindowLoaded.isSetted, lWindowLoaded.LWinBSpecification.Width, lWindowLoaded.LWinBDisplaySpecification.Width));
