@@ -53,18 +53,18 @@ namespace GaiaDrawingEnginee.Attachment
         /// Throws on a null room because room.GUID is read; the beam is registered in the data
         /// context before it is returned.
         /// </summary>
-        internal static Beam CreateBeam(DataContext dataContent, GaiaRoom room, Vector3 position, Specification3 specification){
+        internal static Beam CreateBeam(DataContext dataContext, GaiaRoom room, Vector3 position, Specification3 specification){
             Beam beam = new Beam()
             {
                 Position = position,
 
                 GUID = Guid.NewGuid().ToString(),
                 RoomGUID = room.GUID,
-                DataContext = dataContent,
+                DataContext = dataContext,
                 Specification = specification,
             };
 
-            dataContent.AddAttachment(beam);
+            dataContext.AddAttachment(beam);
 
             return beam;
         }

@@ -76,18 +76,18 @@ namespace GaiaDrawingEnginee.Attachment
         /// <summary>
         /// Throws on a null room; the note is added to the data context before it is returned.
         /// </summary>
-        public static Comment CreateComment (DataContext dataContent, GaiaRoom room, string content, Vector3 contentPosition, Vector3 anchorPosition) {
+        public static Comment CreateComment (DataContext dataContext, GaiaRoom room, string content, Vector3 contentPosition, Vector3 anchorPosition) {
             var comment = new Comment()
             {
                 RoomGUID = room.GUID,
-                DataContext = dataContent,
+                DataContext = dataContext,
 
                 ContentPosition = contentPosition,
                 AnchorPosition = anchorPosition,
                 GUID = System.Guid.NewGuid().ToString(),
                 Content = content,
             };
-            dataContent.AddAttachment(comment);
+            dataContext.AddAttachment(comment);
 
             return comment;
         }
@@ -108,9 +108,9 @@ namespace GaiaDrawingEnginee.Attachment
                 throw new System.ExecutionEngineException("Comment has been deleted.");
 
             // Every room except the owning one; with a single room the check always passes.
-            var containingRooms = DataContext.GetRooms().Where(t => t.GUID != RoomGUID).ToList();
-            containingRooms.ForEach(_room => {
-                if(newContentPosition.IsInRoom(_room)){
+            var otherRooms = DataContext.GetRooms().Where(t => t.GUID != RoomGUID).ToList();
+            otherRooms.ForEach(room => {
+                if(newContentPosition.IsInRoom(room)){
                     throw new DrawingEngineeException("Comment 不能放到其他房间里面");
                 }
             });

@@ -67,24 +67,24 @@ namespace GaiaDrawingEnginee.Attachment
             // Each specification starts new and is filled only when its element is there, so files
             // that lack the display or L-window parts load with default specifications.
             Specification = new Specification3();
-            var _specificationElement = selfElement.Element("Specification");
-            if (_specificationElement != null)
-                Specification.SetValues(_specificationElement);
+            var specificationElement = selfElement.Element("Specification");
+            if (specificationElement != null)
+                Specification.SetValues(specificationElement);
 
 
             displaySpecification = new Specification3();
-            var _displaySpecification = selfElement.Element("displaySpecification");
-            if (_displaySpecification != null)
-                displaySpecification.SetValues(_displaySpecification);
+            var displaySpecificationElement = selfElement.Element("displaySpecification");
+            if (displaySpecificationElement != null)
+                displaySpecification.SetValues(displaySpecificationElement);
 
             LWinBSpecification = new Specification3();
-            var _LwinBSpecificationElement = selfElement.Element("LWinBSpecification");
-            if (_LwinBSpecificationElement != null)
-                LWinBSpecification.SetValues(_LwinBSpecificationElement);
+            var lWinBSpecificationElement = selfElement.Element("LWinBSpecification");
+            if (lWinBSpecificationElement != null)
+                LWinBSpecification.SetValues(lWinBSpecificationElement);
             LWinBDisplaySpecification = new Specification3();
-            var _LwinBDisplaySpecificationElement = selfElement.Element("LWinBDisplaySpecification");
-            if (_LwinBDisplaySpecificationElement != null)
-                LWinBDisplaySpecification.SetValues(_LwinBDisplaySpecificationElement);
+            var lWinBDisplaySpecificationElement = selfElement.Element("LWinBDisplaySpecification");
+            if (lWinBDisplaySpecificationElement != null)
+                LWinBDisplaySpecification.SetValues(lWinBDisplaySpecificationElement);
 
 
             if (selfElement.Attribute("HeightFromGround").Value == "")
@@ -267,20 +267,20 @@ namespace GaiaDrawingEnginee.Attachment
             LWinBDisplaySpecification = BdisplaySpecification;
             isSetted = true;
         }
-        /// <param name="offsetOffaseWallStartingPoint">在FaceWallLine 上标记开始位置 Facewall</param>
-        internal void UpdateOffsetOfFaceWallStartingPoint(int offsetOffaseWallStartingPoint){
-			if (offsetOffaseWallStartingPoint < 0)
-                throw new DrawingEngineeException("Invalid OffsetOfFaceWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
+        /// <param name="offsetOfWallStartingPoint">在FaceWallLine 上标记开始位置 Facewall</param>
+        internal void UpdateOffsetOfFaceWallStartingPoint(int offsetOfWallStartingPoint){
+			if (offsetOfWallStartingPoint < 0)
+                throw new DrawingEngineeException("Invalid OffsetOfFaceWallLineStartingPoint (" + offsetOfWallStartingPoint + ").");
 
-            OffsetOfFaceWallLineStartingPoint = offsetOffaseWallStartingPoint;
+            OffsetOfFaceWallLineStartingPoint = offsetOfWallStartingPoint;
         }
-        /// <param name="offsetOffaseWallStartingPoint">在BackWallLine 上标记开始位置 Backwall</param>
-        internal void UpdateOffsetOfBackWallStartingPoint(int offsetOffaseWallStartingPoint)
+        /// <param name="offsetOfWallStartingPoint">在BackWallLine 上标记开始位置 Backwall</param>
+        internal void UpdateOffsetOfBackWallStartingPoint(int offsetOfWallStartingPoint)
         {
-            if (offsetOffaseWallStartingPoint < 0)
-                throw new DrawingEngineeException("Invalid OffsetOfBackWallLineStartingPoint (" + offsetOffaseWallStartingPoint + ").");
+            if (offsetOfWallStartingPoint < 0)
+                throw new DrawingEngineeException("Invalid OffsetOfBackWallLineStartingPoint (" + offsetOfWallStartingPoint + ").");
 
-            OffsetOfBackWallLineStartingPoint = offsetOffaseWallStartingPoint;
+            OffsetOfBackWallLineStartingPoint = offsetOfWallStartingPoint;
         }
 
         internal void UpdateMirror(bool mX, bool mZ){
@@ -302,7 +302,7 @@ namespace GaiaDrawingEnginee.Attachment
             if (isEntrance && type != AttachmentType.Door)
                 throw new DrawingEngineeException("只有门,才可以设置是否为入门附件.(DoubleFaceAttachment.CreateAttachment)");
 
-            Specification3 displaySpecification1 = new Specification3
+            Specification3 newDisplaySpecification = new Specification3
             {
                 Width = specification.Width * 10,
                 Length = specification.Length * 10,
@@ -310,7 +310,7 @@ namespace GaiaDrawingEnginee.Attachment
             };
             // A display size that is passed in replaces the scaled default as it is.
             if(displaySpecification != null){
-                displaySpecification1 = displaySpecification;
+                newDisplaySpecification = displaySpecification;
             }
 
             DoubleFaceAttachment attachment = new DoubleFaceAttachment()
@@ -327,10 +327,10 @@ namespace GaiaDrawingEnginee.Attachment
                 mirrorX = mirrorX,
                 mirrorZ = mirrorZ,
                 isSetted = false,
-                displaySpecification = displaySpecification1,
+                displaySpecification = newDisplaySpecification,
                 LWinBDisplaySpecification = new Specification3 { Height = 0, Length = 0, Width = 0 },
                 LWinBSpecification = new Specification3 { Height = 0, Length = 0, Width = 0 },
-                DisplayMesawidth = displaySpecification1.Width
+                DisplayMesawidth = newDisplaySpecification.Width
             };
 			dataContext.AddAttachment(attachment);
 
@@ -379,19 +379,19 @@ namespace GaiaDrawingEnginee.Attachment
         /// </summary>
         public bool canDragToOtherWall()
         {
-            bool _bool = true;
+            bool canDrag = true;
             if (IsEntrance)
             {
-                _bool = false;
+                canDrag = false;
             }else{
                 if(
                     !string.IsNullOrEmpty(AttachedWallFaceGUID) &&
                     !string.IsNullOrEmpty(AttachedWallBackGUID)
                 ){
-                    _bool = false;
+                    canDrag = false;
                 }
             }
-            return _bool;
+            return canDrag;
         }
         /// <summary>
         /// Sets IsDeleted itself and has no deleted check, unlike the other attachments, so a

@@ -91,7 +91,7 @@ namespace GaiaDrawingEnginee.Attachment
         /// <summary>
         /// Throws on a null room; the mark is registered in the data context before it is returned.
         /// </summary>
-        internal static RoomFloorMark CreateRoomFloorMark(DataContext dataContent, GaiaRoom room, RoomFloorMarkType markerType, Vector3 position, Specification3 specification){
+        internal static RoomFloorMark CreateRoomFloorMark(DataContext dataContext, GaiaRoom room, RoomFloorMarkType markerType, Vector3 position, Specification3 specification){
             RoomFloorMark floorMark = new RoomFloorMark()
             {
                 Position = position,
@@ -99,12 +99,12 @@ namespace GaiaDrawingEnginee.Attachment
 
 				GUID = Guid.NewGuid().ToString(),
                 RoomGUID = room.GUID,
-				DataContext = dataContent,
+				DataContext = dataContext,
 
                 Specification = specification,
             };
 
-            dataContent.AddAttachment(floorMark);
+            dataContext.AddAttachment(floorMark);
 
             return floorMark;
         }
