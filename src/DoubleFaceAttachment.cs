@@ -405,9 +405,7 @@ namespace GaiaDrawingEnginee.Attachment
 
         public DoubleFaceAttachment Clone()
         {
-            var ss = CloneExtension.Copy(this);
-
-            return ss;
+            return CloneExtension.Copy(this);
         }
 
         public DoubleFaceAttachment () { }
